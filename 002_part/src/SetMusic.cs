@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SetMusic : MonoBehaviour {
+	/// <summary>
+	/// Muting sets the global listener volume, which silences every sound, not just music.
+	/// </summary>
+	void Start () {
+		if (((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).musicPlaying)
+			AudioListener.volume = 1;
+		else
+			AudioListener.volume = 0;
+	}
+}
