@@ -14,13 +14,13 @@ public class drPlayerPrefsExample : MonoBehaviour
 		// Pushes the panel into the lower half of the screen.
 		GUILayout.Space(Screen.height * 0.5f);
 
-		// Status == Loaded indicates that drPlayerPrefs object is valid
-		if (drPlayerPrefs.Instance.Status != drPlayerPrefs.ePlayerPrefsStatus.Loaded)
+		// Status == Done indicates that drPlayerPrefs object is valid
+		if (drPlayerPrefs.Instance.Status != drPlayerPrefs.ePlayerPrefsStatus.Done)
 		{
 			return;
 		}
 
-		// Values can still be null after Loaded, so the listing is skipped until a table exists.
+		// Values can still be null after Done, so the listing is skipped until a table exists.
 		if (drPlayerPrefs.Values == null)
 		{
 			return;

@@ -55,7 +55,7 @@ public class drUserExample : MonoBehaviour
 					
 					// While a fetch runs the button is drawn but its click is ignored, so only one
 					// fetch is in flight.
-					if (fenneLix.Instance.UserFetchStatus == fenneLix.eUserFetchStatus.FetchingUser)
+					if (fenneLix.Instance.UserFetchStatus == fenneLix.eUserFetchStatus.Busy)
 					{
 						// disabled while fetching...
 						GUILayout.Button("Fetching User ID " + requestId + "...", GUILayout.Width(200));

@@ -75,7 +75,7 @@ public class AdjustHealthBar : MonoBehaviour
         var playerGO = GameObject.Find("PlayerGroup");
         UnityEngine.Object.Destroy(playerGO.rigidbody);
         ((PlayerMovement)playerGO.GetComponent(typeof(PlayerMovement))).enabled = false;
-        ((ScoreUpdater)GameObject.Find("Score").GetComponent(typeof(ScoreUpdater))).stopTime = true;
+        ScoreUpdater.stopTime = true;
         // Read after stopTime is set so the reported time no longer grows.
         var finalTime = ((ScoreUpdater)GameObject.Find("Score").GetComponent(typeof(ScoreUpdater))).GetFinalGameDuration();
         DynamicTextMessages.textOn = true;
@@ -83,11 +83,11 @@ public class AdjustHealthBar : MonoBehaviour
         yield return new WaitForSeconds(3);
         DynamicTextMessages.message = "Game Over";
         yield return new WaitForSeconds(3);
-        ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).highScoreState = 1;
+        GameManager.highScoreState = 1;
         var levelFile = "http://scores.example/addGameStat.jsp?seconds=";
         levelFile = levelFile + UnityScript.Lang.UnityBuiltins.parseInt(finalTime).ToString();
         levelFile = levelFile + "&level=";
-        levelFile = levelFile + ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel.ToString();
+        levelFile = levelFile + GameManager.difficultyLevel.ToString();
         levelFile = levelFile + "&won=0";
         // The upload is started just before the scene change, so the request may not finish.
         StartCoroutine(Upload(levelFile));

@@ -26,7 +26,7 @@ public class BackButtonGUI : MonoBehaviour
             ((CreditsText)GameObject.Find("Credits Text").GetComponent(typeof(CreditsText))).enabled = false;
             ((GUIText)GameObject.Find("Credits Text").GetComponent(typeof(GUIText))).text = " ";
             ((HighScoreView)GameObject.Find("HighScores").GetComponent(typeof(HighScoreView))).enabled = false;
-            ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).highScoreState = 0;
+            GameManager.highScoreState = 0;
             ((MainMenuGUI)GameObject.Find("Menu").GetComponent(typeof(MainMenuGUI))).enabled = true;
         }
         GUILayout.EndArea();

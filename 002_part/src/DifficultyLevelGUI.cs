@@ -21,17 +21,17 @@ public class DifficultyLevelGUI : MonoBehaviour
         if (GUILayout.Button("Easy")) {
             // The click sound plays here and again in OpenLevel, so it sounds twice.
             audio.PlayOneShot(menuSound);
-            ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel = 0;
+            GameManager.difficultyLevel = 0;
             StartCoroutine(OpenLevel("MainScene"));
         }
         if (GUILayout.Button("Medium")) {
             audio.PlayOneShot(menuSound);
-            ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel = 1;
+            GameManager.difficultyLevel = 1;
             StartCoroutine(OpenLevel("MainScene"));
         }
         if (GUILayout.Button("Hard")) {
             audio.PlayOneShot(menuSound);
-            ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel = 2;
+            GameManager.difficultyLevel = 2;
             StartCoroutine(OpenLevel("MainScene"));
         }
         GUILayout.EndArea();

@@ -75,7 +75,7 @@ public class EndGameAnimation : MonoBehaviour
     {
         ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).emit = false;
         var link = "http://scores.example/getMaxScore.jsp?level=";
-        link = link + ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel.ToString();
+        link = link + GameManager.difficultyLevel.ToString();
         if (www == null) {
             GetDataFromURL(link);
         } else if (www.isDone) {
@@ -83,12 +83,12 @@ public class EndGameAnimation : MonoBehaviour
                 stringData = www.data;
                 var highScore = UnityScript.Lang.UnityBuiltins.parseInt(stringData);
                 var finalTime = ((ScoreUpdater)GameObject.Find("Score").GetComponent(typeof(ScoreUpdater))).GetFinalGameDuration();
-                ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).finalGameDuration = finalTime;
+                GameManager.finalGameDuration = UnityScript.Lang.UnityBuiltins.parseInt(finalTime);
                 // Longer survival wins: a time above the stored best sets state 1, otherwise 2.
                 if (highScore < finalTime) {
-                    ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).highScoreState = 1;
+                    GameManager.highScoreState = 1;
                 } else {
-                    ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).highScoreState = 2;
+                    GameManager.highScoreState = 2;
                 }
             }
             // On a failed request the menu still loads, with the score state left as before.

@@ -14,7 +14,7 @@ public class MenuMusicHandling : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		myStyle = new GUIStyle();
-		if (((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).musicPlaying == true)
+		if (GameManager.musicPlaying == true)
 			icon = iconOn;
 		else
 			icon = iconOff;
@@ -35,7 +35,7 @@ public class MenuMusicHandling : MonoBehaviour {
 				if (!GameObject.Find ("Main Camera").audio.isPlaying)
 					GameObject.Find ("Main Camera").audio.Play ();
 				icon = iconOn; 
-				((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).musicPlaying = true;
+				GameManager.musicPlaying = true;
 			}
 		}
 
@@ -48,7 +48,7 @@ public class MenuMusicHandling : MonoBehaviour {
 				if (GameObject.Find ("Main Camera").audio.isPlaying)
 					GameObject.Find ("Main Camera").audio.Stop ();
 				icon = iconOff; 
-				((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).musicPlaying = false;
+				GameManager.musicPlaying = false;
 			}
 		}
 		GUILayout.EndArea();

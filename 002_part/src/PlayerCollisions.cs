@@ -16,7 +16,7 @@ public class PlayerCollisions : MonoBehaviour {
 	/// Easier difficulty gives bigger health packs: 0 heals 100, 1 heals 50, anything else 25.
 	/// </summary>
 	void Start() {
-		int diff = ((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).difficultyLevel;
+		int diff = GameManager.difficultyLevel;
 		
 		if (diff == 0)
 			healthPackValue = 100;

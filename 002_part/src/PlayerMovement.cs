@@ -20,7 +20,7 @@ public class PlayerMovement : MonoBehaviour {
 		gameEnded = false;
 		audio.clip = flameThrowerSound;
 		hasMoved = false;
-		var diff = ((GameManager)GameObject.Find("Game Manager").GetComponent(typeof(GameManager))).difficultyLevel;
+		var diff = GameManager.difficultyLevel;
 
 		// Fuel drain per second by difficulty: 5, 10 or 15, so a full 100 tank lasts 20, 10 or
 		// about 6.7 seconds of firing.

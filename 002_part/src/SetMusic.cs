@@ -6,7 +6,7 @@ public class SetMusic : MonoBehaviour {
 	/// Muting sets the global listener volume, which silences every sound, not just music.
 	/// </summary>
 	void Start () {
-		if (((GameManager)GameObject.Find ("Game Manager").GetComponent (typeof(GameManager))).musicPlaying)
+		if (GameManager.musicPlaying)
 			AudioListener.volume = 1;
 		else
 			AudioListener.volume = 0;

@@ -401,8 +401,13 @@ public class drPlayerPrefs
 			instance.values[key] = newList;
 		}
 		
-		// Every element must be a boxed int, or ToArray throws.
-		return (int[]) ((ArrayList)instance.values[key]).ToArray(typeof(int));
+		// Elements of another type, such as decoded JSON numbers, are converted once and stored back.
+		ArrayList list = (ArrayList)instance.values[key];
+		for(int i = 0; i < list.Count; i++)
+		{
+			if(list[i].GetType() != typeof(int)) list[i] = Convert.ToInt32(list[i]);
+		}
+		return (int[]) list.ToArray(typeof(int));
 	}
 	
 	// Set a float array
@@ -431,7 +436,12 @@ public class drPlayerPrefs
 			instance.values[key] = newList;
 		}
 		
-		return (float[]) ((ArrayList)instance.values[key]).ToArray(typeof(float));
+		ArrayList list = (ArrayList)instance.values[key];
+		for(int i = 0; i < list.Count; i++)
+		{
+			if(list[i].GetType() != typeof(float)) list[i] = Convert.ToSingle(list[i]);
+		}
+		return (float[]) list.ToArray(typeof(float));
 	}
 	
 	// Set a string array...

@@ -518,11 +518,3 @@ public class fenneLix : MonoBehaviour {
 		}
 	}
 }
-
-public class solvoBex : fenneLix
-{
-	void Start()
-	{
-		StartCoroutine(this.Init());
-	}
-}

@@ -1,0 +1,5 @@
+// The Menu scene (built by its issue).
+public static partial class Scenes
+{
+	public static void Menu() { }
+}

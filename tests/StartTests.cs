@@ -1,0 +1,14 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void SdkSceneDrawsInitializingBeforeReady()
+	{
+		Host.Reset();
+		Host.Build(() => Scenes.Sdk("k", "u", "p"));
+		Host.Frames(3);
+		Assert.Contains("Label: fenneLix Initializing...", Host.ScreenLines);
+	}
+}
