@@ -1,8 +1,8 @@
 using System.Collections;
 using Xunit;
 
-// The rules drJSON and drUtil.Sha1 rest on: the server's answers decoded, the player prefs encoded
-// and decoded back, and every request signed.
+// The rules drJSON and drUtil.Sha1 rest on: the server's answers decoded, tables encoded and decoded
+// back, and every request signed.
 public class SdkRulesTests
 {
 	[Fact]
@@ -10,7 +10,7 @@ public class SdkRulesTests
 	{
 		Hashtable t = (Hashtable)drJSON.JsonDecode(" {\"a\": [1, 2.5, -3e2], \"s\": \"x\", \"t\": true, \"f\": false, \"n\": null, \"o\": {}} ");
 		ArrayList a = (ArrayList)t["a"];
-		Assert.Equal(1, System.Convert.ToInt32(a[0]));
+		Assert.Equal(1.0, a[0]);
 		Assert.Equal(2.5, (double)a[1]);
 		Assert.Equal(-300.0, (double)a[2]);
 		Assert.Equal("x", t["s"]);
@@ -45,27 +45,12 @@ public class SdkRulesTests
 		Assert.Equal("[\"a\\\"b\",1,1.5,0.1,true,null]", drJSON.JsonEncode(new object[] { "a\"b", 1, 1.5f, 0.1, true, null }));
 		Hashtable table = new Hashtable { { "i", 5 }, { "s", "x\ty" }, { "b", true }, { "l", new ArrayList { 1, "a" } }, { "h", new Hashtable { { "k", 2.5 } } } };
 		Hashtable back = (Hashtable)drJSON.JsonDecode(drJSON.JsonEncode(table));
-		Assert.Equal(5, back["i"]);
+		Assert.Equal(5.0, back["i"]);
 		Assert.Equal("x\ty", back["s"]);
 		Assert.Equal(true, back["b"]);
-		Assert.Equal(new ArrayList { 1, "a" }, (ArrayList)back["l"]);
+		Assert.Equal(new ArrayList { 1.0, "a" }, (ArrayList)back["l"]);
 		Assert.Equal(2.5, ((Hashtable)back["h"])["k"]);
 		Assert.Equal(5, back.Count);
-	}
-
-	[Fact]
-	public void PlayerPrefsNestedEncodingDecodesBack()
-	{
-		// drPlayerPrefs.DoSavePlayerPrefs encodes each non-string value, then the table, then unquotes.
-		Hashtable values = new Hashtable { { "i", 5 }, { "ia", new ArrayList(new[] { 1, 2, 3 }) }, { "sa", new ArrayList(new[] { "a", "b c" }) }, { "b", true } };
-		Hashtable nested = new Hashtable();
-		foreach (DictionaryEntry e in values) nested[e.Key] = e.Value is string ? e.Value : drJSON.JsonEncode(e.Value);
-		string json = drJSON.JsonEncode(nested).Replace("\\\"", "\"").Replace("\"{", "{").Replace("}\"", "}").Replace("\"[", "[").Replace("]\"", "]");
-		Hashtable back = (Hashtable)drJSON.JsonDecode(json);
-		Assert.Equal(5, System.Convert.ToInt32(back["i"]));
-		Assert.Equal(new[] { 1, 2, 3 }, (int[])((ArrayList)back["ia"]).ToArray(typeof(int)));
-		Assert.Equal(new[] { "a", "b c" }, (string[])((ArrayList)back["sa"]).ToArray(typeof(string)));
-		Assert.True(System.Convert.ToBoolean(back["b"]));
 	}
 
 	[Fact]

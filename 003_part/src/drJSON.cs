@@ -11,8 +11,7 @@ public class drJSON
 {
 	/// <summary>
 	/// Objects become Hashtable, arrays ArrayList, strings string, true / false bool, null null.
-	/// A whole number that fits an int becomes int (so int arrays saved by drPlayerPrefs read back
-	/// as ints); any other number becomes double. Text that is not JSON gives null.
+	/// Numbers become double. Text that is not JSON gives null.
 	/// </summary>
 	public static object JsonDecode(string json)
 	{
@@ -142,27 +141,21 @@ public class drJSON
 	private static object ParseNumber(string json, ref int index, ref bool ok)
 	{
 		int start = index;
-		bool whole = true;
 		if (json[index] == '-') index++;
 		if (index < json.Length && json[index] == '0') index++;
 		else if (Digits(json, ref index) == 0) { ok = false; return null; }
 		if (index < json.Length && json[index] == '.')
 		{
 			index++;
-			whole = false;
 			if (Digits(json, ref index) == 0) { ok = false; return null; }
 		}
 		if (index < json.Length && (json[index] == 'e' || json[index] == 'E'))
 		{
 			index++;
-			whole = false;
 			if (index < json.Length && (json[index] == '+' || json[index] == '-')) index++;
 			if (Digits(json, ref index) == 0) { ok = false; return null; }
 		}
-		string text = json.Substring(start, index - start);
-		int number;
-		if (whole && int.TryParse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out number)) return number;
-		return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+		return double.Parse(json.Substring(start, index - start), NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
 
 	private static int Digits(string json, ref int index)
