@@ -40,8 +40,12 @@ public static class Program
 		switch (w[0])
 		{
 			case "frames":
+				// Frames are paced at the real step, as a player runs them, so web requests can finish.
 				for (int i = int.Parse(rest); i > 0 && !Host.Quitting; i--)
+				{
 					Host.Frame();
+					System.Threading.Thread.Sleep((int)(Host.Step * 1000));
+				}
 				break;
 			case "click": Host.Click(rest); break;
 			case "type": Host.Type(int.Parse(r[0]), r.Length > 1 ? r[1] : ""); break;
