@@ -95,6 +95,7 @@ public class PlayerCollisions : MonoBehaviour {
 					audio.PlayOneShot(zombieAttack);
 					zombie.gameObject.animation.Play("zombie_attack");
 					AdjustHealthBar.healthPoints -= zombie.damage;
+					AdjustHealthBar.hasToUpdate = true;
 					var bloodExplosion = (Transform)Instantiate(bloodFab, gameObject.transform.position, gameObject.transform.rotation);
 					Destroy(bloodExplosion.gameObject, 30);
 					zombie.lastHit = Time.time;
