@@ -4,12 +4,14 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 
 public static class Services
 {
 	public const string Key = "dr-dev-key-4f7a2c91";
 	static WebServices.Server server;
+	static fenneLix sdk;
 
 	public static void Start()
 	{
@@ -35,16 +37,20 @@ public static class Services
 		return done();
 	}
 
-	// The sdk scene of the example (seed key, user alice), started once and kept while it lives.
+	// The sdk scene of the example (seed key, user alice), started once and kept while it lives;
+	// a fresh start clears the SDK's static singletons, as a new run of the program has them.
 	public static fenneLix Sdk()
 	{
 		Start();
-		if (fenneLix.Instance == null)
+		if (sdk == null || fenneLix.Instance != sdk)
 		{
 			Host.Reset();
+			foreach (Type t in new[] { typeof(drLeaderboard), typeof(drPlayerPrefs) })
+				t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			Host.Build(() => Scenes.Sdk(Key, "alice", "secret"));
 			if (!Until(() => fenneLix.IsReady)) throw new Exception("SDK not ready: " + string.Join("\n", Host.LogLines()));
+			sdk = fenneLix.Instance;
 		}
-		return fenneLix.Instance;
+		return sdk;
 	}
 }

@@ -39,9 +39,8 @@ public class drPlayerPrefsExample : MonoBehaviour
 			return;
 		}
 		
-		// Delete only runs on the frame its button is clicked, but it edits the table this foreach
-		// is walking.
-		foreach( DictionaryEntry entry in tblValues)
+		// The foreach walks a copy, so Delete can remove the key from the table itself.
+		foreach( DictionaryEntry entry in (Hashtable)tblValues.Clone())
 		{
 			GUILayout.BeginHorizontal();
 
