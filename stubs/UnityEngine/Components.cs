@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		// Each live object with an enabled Collider is a sphere of radius 1 around its position. The hit is the
+		// Each live object with a Collider is a sphere of radius 1 around its position. The hit is the
 		// nearest sphere the ray enters within maxDistance; a ray starting inside a sphere does not hit it.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
@@ -18,7 +18,7 @@ namespace UnityEngine
 			float best = float.PositiveInfinity;
 			foreach (GameObject go in Host.Live()) {
 				Collider c = go.GetComponent(typeof(Collider)) as Collider;
-				if (c == null || !c.enabled)
+				if (c == null)
 					continue;
 				Vector3 oc = origin - go.transform.position;
 				float outside = oc.sqrMagnitude - 1;
@@ -61,7 +61,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class BoxCollider : Collider
