@@ -120,64 +120,26 @@ namespace Boo.Lang.Runtime
 			}
 		}
 
-		// Numbers are promoted as in C# (int with float gives float, anything with double gives
+		// The operators the scripts use (op_Equality for EqualityOperator). Numbers are promoted as in
+		// C# (int with float gives float, anything with double gives double; int values are exact in
 		// double); op_Addition with a string concatenates.
 		public static object InvokeBinaryOperator(string op, object lhs, object rhs)
 		{
 			if (op == "op_Addition" && (lhs is string || rhs is string))
 				return string.Concat(lhs, rhs);
-			int rank = Math.Max(Math.Max(NumericRank(lhs), NumericRank(rhs)), 3);
-			if (NumericRank(lhs) == 0 || NumericRank(rhs) == 0)
-				return Invoke(lhs.GetType(), op, new object[] { lhs, rhs });
-			if (rank >= 5)
-			{
-				double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
-				switch (op)
-				{
-					case "op_GreaterThan": return a > b;
-					case "op_GreaterThanOrEqual": return a >= b;
-					case "op_LessThan": return a < b;
-					case "op_LessThanOrEqual": return a <= b;
-					case "op_Equality": return a == b;
-					case "op_Inequality": return a != b;
-				}
-				double r = Arithmetic(op, a, b);
-				return rank == 5 ? (object)(float)r : r;
-			}
-			long x = Convert.ToInt64(lhs), y = Convert.ToInt64(rhs);
+			int rank = Math.Max(NumericRank(lhs), NumericRank(rhs));
+			double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs), r;
 			switch (op)
 			{
-				case "op_GreaterThan": return x > y;
-				case "op_GreaterThanOrEqual": return x >= y;
-				case "op_LessThan": return x < y;
-				case "op_LessThanOrEqual": return x <= y;
-				case "op_Equality": return x == y;
-				case "op_Inequality": return x != y;
-			}
-			long n;
-			switch (op)
-			{
-				case "op_Addition": n = x + y; break;
-				case "op_Subtraction": n = x - y; break;
-				case "op_Multiply": n = x * y; break;
-				case "op_Division": n = x / y; break;
-				case "op_Modulus": n = x % y; break;
+				case "op_GreaterThan": return a > b;
+				case "op_Equality": return a == b;
+				case "op_Addition": r = a + b; break;
+				case "op_Subtraction": r = a - b; break;
 				default: throw new NotSupportedException(op);
 			}
-			return rank == 4 ? (object)n : (int)n;
-		}
-
-		static double Arithmetic(string op, double a, double b)
-		{
-			switch (op)
-			{
-				case "op_Addition": return a + b;
-				case "op_Subtraction": return a - b;
-				case "op_Multiply": return a * b;
-				case "op_Division": return a / b;
-				case "op_Modulus": return a % b;
-				default: throw new NotSupportedException(op);
-			}
+			if (rank == 6) return r;
+			if (rank == 5) return (float)r;
+			return (int)r;
 		}
 
 		// Numbers compare by value (a boxed int equals an int, 1 equals 1.0f); others with Equals.
