@@ -1,4 +1,3 @@
-// Written for this project from its callers (drEventHandler, fenneLix, drPlayerPrefs).
 using System.Collections;
 
 /// <summary>

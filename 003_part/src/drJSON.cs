@@ -1,4 +1,3 @@
-// Written for this project from its callers (drLeaderboard, drPlayerPrefs, fenneLix).
 using System;
 using System.Collections;
 using System.Globalization;
