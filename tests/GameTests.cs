@@ -195,6 +195,8 @@ public class GameTests
 		Host.Frames(160);
 		Assert.Contains("GUIText TextMessagesGUI: Game Over", Host.Texts());
 		Assert.Equal(clock, Go("Score").guiText.text);
+		Host.Frames(100);
+		Assert.DoesNotContain(Host.Texts(), t => t.StartsWith("GUIText TextMessagesGUI"));
 		Assert.True(Services.Until(() => Application.loadedLevelName == "Menu", 200));
 		Assert.Equal(1, GameManager.highScoreState);
 		int[] after = before;

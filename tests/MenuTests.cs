@@ -129,7 +129,10 @@ public class MenuTests
 		music = GameObject.Find("Main Camera").audio;
 		Assert.False(music.isPlaying);
 		Assert.Equal(0, AudioListener.volume);
-		Click("iconOff");
+		Host.Click("iconOff");
+		Host.Frame();
+		Assert.Single(Host.ScreenLines, l => l.StartsWith("Button: iconO"));
+		Host.Frame();
 		Assert.True(music.isPlaying && GameManager.musicPlaying);
 		Click("iconFull");
 		Assert.True(Screen.fullScreen);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,7 @@ public class SdkTests
 		Assert.Null(GameObject.Find("second"));
 		Assert.Same(sdk, fenneLix.Instance);
 
+		IWebProxy proxy = WebRequest.DefaultWebProxy;
 		try
 		{
 			Host.Reset();
@@ -51,8 +53,23 @@ public class SdkTests
 			Application.srcValue = "http://games.example/play.unity3d?platform=facebook";
 			Host.Build(() => Scenes.Sdk(Services.Key, "alice", "secret"));
 			Assert.True(Services.Until(() => Logged("fenneLix: fenneLix.drPlatform = WebSupported"), 5));
+
+			// A refused key ("false" answers) or unreachable services still end in READY, with an
+			// empty local user.
+			Services.Fresh("not-the-key");
+			Assert.True(Services.Until(() => fenneLix.IsReady));
+			Assert.True(Logged("ERROR fenneLix.ParseUserProfile() could not decode JSON!"));
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+			Services.Fresh(Services.Key);
+			Assert.True(Services.Until(() => fenneLix.IsReady, 2000));
+			Assert.True(Logged("ERROR fenneLix.GetServerIPs()"));
+			Assert.Null(fenneLix.Instance.GetLocalUserProfile().Name);
 		}
-		finally { Host.Reset(); }
+		finally
+		{
+			WebRequest.DefaultWebProxy = proxy;
+			Host.Reset();
+		}
 	}
 
 	[Fact]
@@ -178,6 +195,7 @@ public class SdkTests
 		drPlayerPrefs.SetInt("i", 5);
 		drPlayerPrefs.SetFloat("f", 1.5f);
 		drPlayerPrefs.SetString("s", "x y");
+		drPlayerPrefs.SetString("q", "[say \"hi\"]");
 		drPlayerPrefs.SetBool("b", true);
 		drPlayerPrefs.SetIntArray("ia", new[] { 1, 2, 3 });
 		drPlayerPrefs.SetFloatArray("fa", new[] { 0.5f, 2f });
@@ -186,6 +204,8 @@ public class SdkTests
 		drPlayerPrefs.SetInt("gone", 1);
 		drPlayerPrefs.DeleteKey("gone");
 		drPlayerPrefs.Save();
+		drPlayerPrefs.Load();
+		Assert.True(Logged("WARNING drPlayerPrefs.Load() cannot load while Saving"));
 		WaitPrefs("Player Profile Saved!");
 		drPlayerPrefs.DeleteAll();
 		drPlayerPrefs.Save();
@@ -195,6 +215,7 @@ public class SdkTests
 		Assert.Equal(5, drPlayerPrefs.GetInt("i"));
 		Assert.Equal(1.5f, drPlayerPrefs.GetFloat("f"));
 		Assert.Equal("x y", drPlayerPrefs.GetString("s"));
+		Assert.Equal("[say \"hi\"]", drPlayerPrefs.GetString("q"));
 		Assert.True(drPlayerPrefs.GetBool("b"));
 		Assert.Equal(new[] { 1, 2, 3 }, drPlayerPrefs.GetIntArray("ia"));
 		Assert.Equal(new[] { 0.5f, 2f }, drPlayerPrefs.GetFloatArray("fa"));
@@ -202,7 +223,7 @@ public class SdkTests
 		ArrayList al = drPlayerPrefs.GetArrayList("al");
 		Assert.Equal("7 z", System.Convert.ToInt32(al[0]) + " " + al[1]);
 		Assert.False(drPlayerPrefs.HasKey("gone"));
-		Assert.Equal(8, drPlayerPrefs.GetDataCount);
+		Assert.Equal(9, drPlayerPrefs.GetDataCount);
 	}
 
 	[Fact]

@@ -44,13 +44,18 @@ public static class Services
 		Start();
 		if (sdk == null || fenneLix.Instance != sdk)
 		{
-			Host.Reset();
-			foreach (Type t in new[] { typeof(drLeaderboard), typeof(drPlayerPrefs) })
-				t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Host.Build(() => Scenes.Sdk(Key, "alice", "secret"));
+			Fresh(Key);
 			if (!Until(() => fenneLix.IsReady)) throw new Exception("SDK not ready: " + string.Join("\n", Host.LogLines()));
 			sdk = fenneLix.Instance;
 		}
 		return sdk;
+	}
+
+	public static void Fresh(string key)
+	{
+		Host.Reset();
+		foreach (Type t in new[] { typeof(drLeaderboard), typeof(drPlayerPrefs) })
+			t.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Host.Build(() => Scenes.Sdk(key, "alice", "secret"));
 	}
 }

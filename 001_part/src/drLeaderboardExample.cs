@@ -79,9 +79,10 @@ public class drLeaderboardExample : MonoBehaviour
 
         if (GUILayout.Button("Post Score!"))
         {
-            // Convert.ToInt32 throws on a non-numeric or out-of-range userId, so the text field
-            // must hold a whole number.
-            drLeaderboard.Instance.PostScore(Convert.ToInt32(userId), vals, opts);
+            // A userId that is not a whole number goes as 0, which PostScore refuses with a warning.
+            int postUserId;
+            int.TryParse(userId, out postUserId);
+            drLeaderboard.Instance.PostScore(postUserId, vals, opts);
         }
 
         

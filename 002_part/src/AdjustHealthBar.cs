@@ -39,9 +39,9 @@ public class AdjustHealthBar : MonoBehaviour
     
     public void Update ()
     {
-        // With healthPoints at 0 this branch still runs every frame, so GameOver is started again
-        // each frame; only the dying sound is guarded.
-        if (healthPoints != 0 || hasToUpdate) {
+        // At 0 or below this branch runs only when an update is asked for, and each update clears
+        // the flag, so GameOver is not started again every frame.
+        if (healthPoints > 0 || hasToUpdate) {
             // Bands of 25; pitch goes 1.00, 1.01, 1.02, 1.03 as health falls.
             if (healthPoints > 75) {
                 texture = health1tex;
@@ -59,6 +59,7 @@ public class AdjustHealthBar : MonoBehaviour
                 texture = health0tex;
                 StartCoroutine(GameOver());
             }
+            hasToUpdate = false;
         }
     }
     

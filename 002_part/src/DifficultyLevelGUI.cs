@@ -19,7 +19,7 @@ public class DifficultyLevelGUI : MonoBehaviour
         var middleY = Screen.height * 0.5f - areaHeight * 0.5f;
         GUILayout.BeginArea(new Rect(middleX, middleY, areaWidth, areaHeight));
         if (GUILayout.Button("Easy")) {
-            // The click sound plays here and again in OpenLevel, so it sounds twice.
+            // The click sound plays here, once.
             audio.PlayOneShot(menuSound);
             GameManager.difficultyLevel = 0;
             StartCoroutine(OpenLevel("MainScene"));
@@ -39,7 +39,6 @@ public class DifficultyLevelGUI : MonoBehaviour
     
     public IEnumerator OpenLevel (string level)
     {
-        audio.PlayOneShot(menuSound);
         // Short pause before the load.
         yield return new WaitForSeconds(0.1f);
         Application.LoadLevel(level);

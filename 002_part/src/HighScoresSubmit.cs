@@ -58,8 +58,8 @@ public class HighScoresSubmit : MonoBehaviour
 			// State 1 tells the main menu to go straight to the score list.
 			RuntimeServices.SetProperty(GameObject.Find("Game Manager").GetComponent(typeof(GameManager)), "highScoreState", 1);
 			
-			// Both uploads share the www field, so the second request replaces the first.
-			submitter.StartCoroutine(submitter.Upload(url));
+			// Both uploads share the www field, so the score upload is kept for the reload to wait on.
+			Coroutine scoreUpload = submitter.StartCoroutine(submitter.Upload(url));
 			
 			url = "http://highscores.example/addGameStat.jsp?seconds=";
 			url = ((string)Boo.Lang.Runtime.RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", url, RuntimeServices.Invoke(typeof(UnityBuiltins), "parseInt", new  object[] { RuntimeServices.GetProperty(GameObject.Find("Game Manager").GetComponent(typeof(GameManager)), "finalGameDuration") })), typeof(string)));
@@ -69,9 +69,8 @@ public class HighScoresSubmit : MonoBehaviour
 			// This stat request always reports won=1.
 			submitter.StartCoroutine(submitter.Upload(url));
 			
-			// This waits on whichever request www holds at that moment, normally the stat upload,
-			// before fetching the list again.
-			submitter.StartCoroutine(submitter.reloadHighScore());
+			// This waits on the score upload and the stat upload before fetching the list again.
+			submitter.StartCoroutine(submitter.reloadHighScore(scoreUpload));
 			
 			// Disables the submit form so it can't be sent a second time.
 			enabled = false;
@@ -90,8 +89,9 @@ public class HighScoresSubmit : MonoBehaviour
 		yield return www;
 	}
 
-	public IEnumerator  reloadHighScore ()
+	public IEnumerator  reloadHighScore (Coroutine scoreUpload)
 	{
+		yield return scoreUpload;
 		yield return www;
 		UnityRuntimeServices.Invoke(GameObject.Find("HighScores").GetComponent(typeof(HighScoreView)), "loadURL", new  object[] {  }, typeof(MonoBehaviour));
 		// getData is invoked without StartCoroutine, so whether the refresh runs depends on that

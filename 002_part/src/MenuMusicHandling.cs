@@ -38,8 +38,8 @@ public class MenuMusicHandling : MonoBehaviour {
 				GameManager.musicPlaying = true;
 			}
 		}
-
-		if (icon == iconOn) 
+		// else: a click above changes the icon, and this frame must still draw just one button.
+		else if (icon == iconOn) 
 		{
 			if (!GameObject.Find ("Main Camera").audio.isPlaying)
 				GameObject.Find ("Main Camera").audio.Play ();

@@ -24,9 +24,8 @@ public class ScoreUpdater : MonoBehaviour {
 	//Increase the score (time)
 	void Update () {
 		if (!timer) {
-			// Score grows by a share of total time since startup each frame, so it speeds up the
-			// longer the app runs.
-			score += Time.realtimeSinceStartup*0.3f;
+			// Score grows by 0.3 a second of game time.
+			score += Time.deltaTime*0.3f;
 			roundedScore = (int)score;
 			guiText.text = "" + roundedScore;
 		} else {

@@ -8,7 +8,8 @@ using Timer = System.Timers.Timer;
 
 /// <summary>
 /// Leaderboard client: Init creates the single instance and fetches column names; GetScores and
-/// PostScore run requests on worker threads and Embed draws the result.
+/// PostScore run requests as coroutines on fenneLix (web requests work on the main thread only)
+/// and Embed draws the result.
 /// </summary>
 public class drLeaderboard
 {
@@ -57,20 +58,19 @@ public class drLeaderboard
 	
 	public void GetScores(string[] _opts)
 	{
-		// Stored in a field for the worker thread, so a second call before the first thread reads
-		// it replaces its options, and PostScore writes the same field.
+		// Stored in a field that the coroutine reads before its first wait, so a later call or
+		// PostScore, which writes the same field, does not change this request.
 		opts = _opts;
-		Thread t = new Thread(DoGetScores);
-		t.Start();
+		fenneLix.Instance.StartCoroutine(DoGetScores());
 	}
 		
-	private void DoGetScores()
+	private IEnumerator DoGetScores()
 	{		
 		// Logs and returns without changing status, so a null array leaves Status where it was.
 		if (opts == null)
 		{
 			fenneLix.Log("ERROR drLeaderboard.DoGetScores() opts is NULL!");
-			return;
+			yield break;
 		}
 		
 		status = eLbStatus.Updating;
@@ -103,10 +103,9 @@ public class drLeaderboard
 		WWW www = new WWW(fenneLix.Instance.ApiUrl+"leaderboard/get-top-page", form);
 		fenneLix.Log("drLeaderboard.DoGetScores() url.url = "+www.url);
 		
-		// Blocks this worker thread, polling every 100 ms until the request finishes; there is no
-		// timeout.
+		// Polls once a frame until the request finishes; there is no timeout.
 		while (!www.isDone)
-			Thread.Sleep(100);
+			yield return null;
 			
 		if (www.error != null)
 		{
@@ -141,11 +140,10 @@ public class drLeaderboard
 	
 	private void GetColumns()
 	{		
-		Thread lbThread = new Thread(new ThreadStart(instance.DoGetColumns));
-		lbThread.Start();
+		fenneLix.Instance.StartCoroutine(instance.DoGetColumns());
 	}
 		
-	private void DoGetColumns()
+	private IEnumerator DoGetColumns()
 	{		
 		// Only key, version id and leaderboard id are signed here since no options are sent.
 		string data = fenneLix.Instance.developerKey+fenneLix.Instance.gameVersionId+leaderboardId.ToString();
@@ -161,21 +159,21 @@ public class drLeaderboard
 		fenneLix.Log("drLeaderboard.GetColumns() url.url = "+www.url);
 		
 		while (!www.isDone)
-			Thread.Sleep(100);
+			yield return null;
 			
 		if (www.error != null)
 		{
 			fenneLix.Log("ERROR drLeaderboard.DoGetColumns() url.error = "+www.error);
 			// On any failure columns keeps its previous table, empty at first, so Embed's header
 			// labels come out null.
-			return;
+			yield break;
 		}
 		
 		fenneLix.Log("drLeaderboard.DoGetColumns() url.data = "+www.data);
 		if (www.data == "false")
 		{
 			fenneLix.Log("ERROR drLeaderboard.DoGetColumns() could not get columns!");
-			return;
+			yield break;
 		}
 		
 		try
@@ -202,33 +200,32 @@ public class drLeaderboard
 	
 	public void PostScore(int userId, string[] _vals, string[] _opts)
 	{
-		// All three inputs go through shared fields read later by the worker thread.
+		// All three inputs go through shared fields, read by the coroutine before its first wait.
 		postUserId = userId;
 		vals = _vals;
 		opts = _opts;
-		Thread t = new Thread(DoPostScore);
-		t.Start();
+		fenneLix.Instance.StartCoroutine(DoPostScore());
 	}
 
-	private void DoPostScore()
+	private IEnumerator DoPostScore()
 	{			
 		if (vals == null)
 		{
 			fenneLix.Log("ERROR drLeaderboard.DoPostScore() passed null vals!");
-			return;
+			yield break;
 		}
 		
 		if (opts == null)
 		{
 			fenneLix.Log("ERROR drLeaderboard.DoPostScore() passed null opts!");
-			return;
+			yield break;
 		}
 		
 		// Ids of zero or below are rejected before status changes.
 		if (postUserId <= 0)
 		{
 			fenneLix.Log("WARNING drLeaderboard.DoPostScore() passed invalid user ID: "+postUserId);
-			return;
+			yield break;
 		}
 		
 		status = eLbStatus.Posting;
@@ -286,7 +283,7 @@ public class drLeaderboard
 		fenneLix.Log("drLeaderboard.DoPostScore() url.url = "+www.url);
 		
 		while (!www.isDone)
-			Thread.Sleep(100);
+			yield return null;
 		
 		if (www.error != null)
 		{

@@ -61,9 +61,9 @@ public class drPlayerPrefs
 			return;
 		}
 		
-		// Load returns at once. Callers poll Status until it is Done.
-		Thread thread = new Thread(instance.DoLoadPlayerPrefs);
-		thread.Start();
+		// Load returns at once, with Status already Loading. Callers poll Status until it is Done.
+		// The request runs as a coroutine, since web requests work on the main thread only.
+		fenneLix.Instance.StartCoroutine(instance.DoLoadPlayerPrefs());
 		
 	}
 
@@ -76,12 +76,11 @@ public class drPlayerPrefs
 			return;
 		}
 		
-		Thread thread = new Thread(instance.DoSavePlayerPrefs);
-		thread.Start();
+		fenneLix.Instance.StartCoroutine(instance.DoSavePlayerPrefs());
 	}
 
 	// Load Player Preference Values...
-	private void DoLoadPlayerPrefs()
+	private IEnumerator DoLoadPlayerPrefs()
 	{
 		status = ePlayerPrefsStatus.Loading;
 		
@@ -96,10 +95,10 @@ public class drPlayerPrefs
 
 		WWW url = new WWW(fenneLix.Instance.ApiUrl + "datastore/get", form);
 
-		// This blocks the worker thread, checking every 100 ms, with no timeout.
+		// Checks once a frame, with no timeout.
 		while (!url.isDone)
 		{
-			Thread.Sleep(100);
+			yield return null;
 		}
 
 		// On a request error the in-memory values are kept as they were.
@@ -144,14 +143,14 @@ public class drPlayerPrefs
 	}
 
 	// Save player preferences...
-	private void DoSavePlayerPrefs()
+	private IEnumerator DoSavePlayerPrefs()
 	{
 		// An empty store sends no request, so it never overwrites server data, and status is left
 		// unchanged.
 		if(values.Count == 0)
 		{
 			fenneLix.Log("WARNING drPlayerPrefs.DoSavePlayerPrefs() values.Count = " + values.Count);
-			return;
+			yield break;
 		}
 		
 		status = ePlayerPrefsStatus.Saving;
@@ -175,15 +174,14 @@ public class drPlayerPrefs
 			
 			try
 			{
-				// Strings are stored as they are so they are not quoted twice. Every other value
-				// is turned into its own JSON text first.
+				// Every value is stored as it is and encoded once, with the whole table below.
 				if(e.Value.GetType() == typeof(String))
 				{
 					json_values[e.Key] = e.Value.ToString();
 				}
 				else
 				{
-					json_values[e.Key] = drJSON.JsonEncode(e.Value);
+					json_values[e.Key] = e.Value;
 				}
 				
 				fenneLix.Log("drPlayerPrefs.DoSavePlayerPrefs() json_values[" + e.Key + "] = " + json_values[e.Key] );
@@ -194,35 +192,26 @@ public class drPlayerPrefs
 				// Status is reset to Done so a failed save does not block later Load or Save
 				// calls.
 				status = ePlayerPrefsStatus.Done;
-				return;
+				yield break;
 			}
 		}
 		
 		try
 		{
 			json = drJSON.JsonEncode(json_values);
-			// Nested values were encoded to JSON text first, so the outer encoding quoted and
-			// escaped them. These replacements unquote them: {"a":"[1,2]"} becomes {"a":[1,2]}.
-			json = json.Replace("\\\"", "\"");
-			
-			json = json.Replace("\"{", "{");
-			json = json.Replace("}\"", "}");
-			
-			json = json.Replace("\"[", "[");
-			json = json.Replace("]\"", "]");
 		}
 		catch (Exception ) 
 		{
 			fenneLix.Log("EXCEPTION drPlayerPrefs.DoSavePlayerPrefs() could not encode JSON!");
 			status = ePlayerPrefsStatus.Done;
-			return;
+			yield break;
 		}
 
 		if(string.IsNullOrEmpty(json))
 		{
 			fenneLix.Log("ERROR drPlayerPrefs.DoSavePlayerPrefs() could not encode JSON!");
 			status = ePlayerPrefsStatus.Done;
-			return;
+			yield break;
 		}
 		
 		fenneLix.Log("drPlayerPrefs.DoSavePlayerPrefs() json = " + json);
@@ -242,7 +231,7 @@ public class drPlayerPrefs
 
 		while (!url.isDone)
 		{
-			Thread.Sleep(100);
+			yield return null;
 		}
 
 		if (url.error != null)

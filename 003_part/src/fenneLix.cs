@@ -216,6 +216,8 @@ public class fenneLix : MonoBehaviour {
 		if(url.error != null)
 		{
 			fenneLix.Log("ERROR fenneLix.GetServerIPs() " + url.error);
+			// Without the addresses the dR servers are not used, so IsReady does not wait for them.
+			this.useDrServers = false;
 			yield break;
 		}
 		
@@ -224,11 +226,23 @@ public class fenneLix : MonoBehaviour {
 
 		url = new WWW("http://www.solvobex.com/api/getip.php?url=facilitator.solvobex.com");
 		while (!url.isDone) yield return new WaitForEndOfFrame();
+		if(url.error != null)
+		{
+			fenneLix.Log("ERROR fenneLix.GetServerIPs() " + url.error);
+			this.useDrServers = false;
+			yield break;
+		}
 		fenneLix.natFacilitatorIP = url.data;
 		fenneLix.Log("fenneLix.GetServerIPs() natFacilitatorIP " + fenneLix.natFacilitatorIP);
 
 		url = new WWW("http://www.solvobex.com/api/getip.php?url=connectiontester.solvobex.com");
 		while (!url.isDone) yield return new WaitForEndOfFrame();
+		if(url.error != null)
+		{
+			fenneLix.Log("ERROR fenneLix.GetServerIPs() " + url.error);
+			this.useDrServers = false;
+			yield break;
+		}
 		fenneLix.connectionTesterIP = url.data;
 		fenneLix.Log("fenneLix.GetServerIPs() connectionTesterIP " + fenneLix.connectionTesterIP);
 
@@ -334,7 +348,18 @@ public class fenneLix : MonoBehaviour {
 			this.ParseUserProfile(url.data);
 		}
 
+		// Without a profile the local user is left empty, so IsReady does not wait for one.
+		if(this.drUsers.Count == 0) this.drUsers.Add(new drUser());
+
 		this.userFetchStatus = eUserFetchStatus.Done;
+
+		// Ids asked for while the local profile was fetched are fetched now.
+		if(this.userFetchIdQueue.Count > 0)
+		{
+			int queuedId = (int)this.userFetchIdQueue[0];
+			this.userFetchIdQueue.RemoveAt(0);
+			this.FetchUserProfile(queuedId);
+		}
 	}
 
 	public void FetchUserProfile(int id)
@@ -409,7 +434,7 @@ public class fenneLix : MonoBehaviour {
 		fenneLix.Log("fenneLix.ParseUserProfile() json = " + sJSON);
 
 		// Parse to JSON
-		Hashtable decoded = (Hashtable)drJSON.JsonDecode(sJSON);
+		Hashtable decoded = drJSON.JsonDecode(sJSON) as Hashtable;
 		if(decoded == null)
 		{
 			fenneLix.Log("ERROR fenneLix.ParseUserProfile() could not decode JSON!");
@@ -417,7 +442,12 @@ public class fenneLix : MonoBehaviour {
 		}
 
 		// Get the main profile Hashtable
-		Hashtable main_profile = (Hashtable)decoded["profile"];
+		Hashtable main_profile = decoded["profile"] as Hashtable;
+		if(main_profile == null)
+		{
+			fenneLix.Log("ERROR fenneLix.ParseUserProfile() no profile in JSON!");
+			return;
+		}
 		
 		int id = -1;
 		string name = "";
@@ -435,6 +465,7 @@ public class fenneLix : MonoBehaviour {
 			catch(System.Exception)
 			{
 				fenneLix.Log("ERROR fenneLix.ParseUserProfile() could not get " + member + "!");
+				sVal = "";
 			}
 
 			if(string.IsNullOrEmpty(sVal)) continue;
