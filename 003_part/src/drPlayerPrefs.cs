@@ -175,14 +175,7 @@ public class drPlayerPrefs
 			try
 			{
 				// Every value is stored as it is and encoded once, with the whole table below.
-				if(e.Value.GetType() == typeof(String))
-				{
-					json_values[e.Key] = e.Value.ToString();
-				}
-				else
-				{
-					json_values[e.Key] = e.Value;
-				}
+				json_values[e.Key] = e.Value;
 				
 				fenneLix.Log("drPlayerPrefs.DoSavePlayerPrefs() json_values[" + e.Key + "] = " + json_values[e.Key] );
 			}
