@@ -28,18 +28,18 @@ public class FlameVelocity : MonoBehaviour
 		// assigned back.
 		particlesArray = partEmit.particles;
 		{
-			int _particlesArray = 0;
-			int _particlesArrayLength = particlesArray.Length;
-			while (_particlesArray < _particlesArrayLength)
+			int index = 0;
+			int particleCount = particlesArray.Length;
+			while (index < particleCount)
 			{
-				if (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, _particlesArray)].energy < energyThreshold)
+				if (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].energy < energyThreshold)
 				{
 					// Applied every fixed step, so velocity decays geometrically: 0.9 per step
 					// leaves about 0.35 after ten steps.
-					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, _particlesArray)].velocity = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, _particlesArray)].velocity * velocityGrow);
-					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, _particlesArray)].size = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, _particlesArray)].size * sizeGrow);
+					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity * velocityGrow);
+					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size * sizeGrow);
 				}
-				_particlesArray++;
+				index++;
 			}
 		}
 		// Writing the array back is what makes the changes visible.

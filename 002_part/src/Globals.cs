@@ -7,13 +7,13 @@ public class Globals : MonoBehaviour
 {
 	public static float worldSize = 0f;
 	
-	private GameObject text;
+	private GameObject textMessages;
 
 	void Start () 
 	{
 		// Reset on each level load so the radius is measured again for the new sphere.
 		worldSize = 0f;
-		text = GameObject.Find("TextMessagesGUI");
+		textMessages = GameObject.Find("TextMessagesGUI");
 	}
 
 	public static float GetWorldSize()
@@ -79,22 +79,22 @@ public class Globals : MonoBehaviour
             GameManager.musicPlaying = !GameManager.musicPlaying;
 		}
 
-		AdjustCharacterPosition avoGoo = (AdjustCharacterPosition)GetComponent(typeof(AdjustCharacterPosition));
+		AdjustCharacterPosition camScript = (AdjustCharacterPosition)GetComponent(typeof(AdjustCharacterPosition));
 
 		// -- Pause on/off --
 		if (Input.GetKeyUp(KeyCode.P) && Time.timeScale == 1)
 		{
 			Time.timeScale = 0f;
-			RuntimeServices.SetProperty(text.GetComponent(typeof(DynamicTextMessages)), "message", "PAUSED");
-			RuntimeServices.SetProperty(text.GetComponent(typeof(DynamicTextMessages)), "textOn", true);
+			RuntimeServices.SetProperty(textMessages.GetComponent(typeof(DynamicTextMessages)), "message", "PAUSED");
+			RuntimeServices.SetProperty(textMessages.GetComponent(typeof(DynamicTextMessages)), "textOn", true);
 		}
 
 		// The game resumes once the camera is back at its closest distance and is not zooming out.
-		if (Time.timeScale == 0 && avoGoo.cameraDistance == avoGoo.minCamDistance && !avoGoo.zoomingOut)
+		if (Time.timeScale == 0 && camScript.cameraDistance == camScript.minCamDistance && !camScript.zoomingOut)
 		{
 			Time.timeScale = 1f;
-			RuntimeServices.SetProperty(text.GetComponent(typeof(DynamicTextMessages)), "message", String.Empty);
-			RuntimeServices.SetProperty(text.GetComponent(typeof(DynamicTextMessages)), "textOn", true);
+			RuntimeServices.SetProperty(textMessages.GetComponent(typeof(DynamicTextMessages)), "message", String.Empty);
+			RuntimeServices.SetProperty(textMessages.GetComponent(typeof(DynamicTextMessages)), "textOn", true);
 		}
 	}
 }

@@ -31,16 +31,16 @@ public class HighScoresSubmit : MonoBehaviour
 		GUI.skin = menuSkin;
 		
 		// Left edge of a box half the screen wide, centred horizontally.
-		float mL = Screen.width*0.5f - Screen.width * 0.25f;
-		float mH = Screen.height*0.3f;
+		float upperLeftX = Screen.width*0.5f - Screen.width * 0.25f;
+		float upperLeftY = Screen.height*0.3f;
         
 		GUILayout.BeginArea(new Rect(0,0,Screen.width,Screen.height));
-		GUI.Box(new Rect(mL, mH, Screen.width - Screen.width/2, 250), new GUIContent("New HighScore"));
-        GUI.Label (new Rect(mL, mH + 50, Screen.width - Screen.width/2, 50), "Enter Name");
+		GUI.Box(new Rect(upperLeftX, upperLeftY, Screen.width - Screen.width/2, 250), new GUIContent("New HighScore"));
+        GUI.Label (new Rect(upperLeftX, upperLeftY + 50, Screen.width - Screen.width/2, 50), "Enter Name");
         // Names are limited to 20 characters.
-        textFieldString = GUI.TextField(new Rect(mL, mH + 100, Screen.width - Screen.width/2, 50), textFieldString, 20);
+        textFieldString = GUI.TextField(new Rect(upperLeftX, upperLeftY + 100, Screen.width - Screen.width/2, 50), textFieldString, 20);
         
-		if(GUI.Button(new Rect(mL + Screen.width * 0.25f - 50, mH + 200, 100, 30), "Submit"))
+		if(GUI.Button(new Rect(upperLeftX + Screen.width * 0.25f - 50, upperLeftY + 200, 100, 30), "Submit"))
 		{
 			string url = "http://highscores.example/addhighscore.jsp?name=";
 			// An empty name is sent as "Guest".

@@ -25,9 +25,9 @@ public class MainMenuGUI : MonoBehaviour
 		GUI.skin = menuSkin;
 		
 		// Menu Area
-		float mL = Screen.width*0.5f - areaWidth*0.5f;
-		float mH = Screen.height*0.5f - areaHeight*0.5f;
-		GUILayout.BeginArea(new Rect(mL, mH, areaWidth, areaHeight));
+		float upperLeftX = Screen.width*0.5f - areaWidth*0.5f;
+		float upperLeftY = Screen.height*0.5f - areaHeight*0.5f;
+		GUILayout.BeginArea(new Rect(upperLeftX, upperLeftY, areaWidth, areaHeight));
 		
 		// MAIN MENU //
 		if(RuntimeServices.EqualityOperator(RuntimeServices.GetProperty(gameManager, "highScoreState"), 0))

@@ -70,8 +70,8 @@ public class ZombieScript : MonoBehaviour {
 			var canSee = (dotProduct > 0); // Okay, so he doesn't have eyes in the back of his head.
 			var close = (toPlayer.sqrMagnitude < distSquared);
 			// Zombies farther than the world radius from the player are hidden.
-			var canCull = (toPlayer.sqrMagnitude < worldSphereRadiusSquared);
-			renderObject.enabled = canCull;
+			var visible = (toPlayer.sqrMagnitude < worldSphereRadiusSquared);
+			renderObject.enabled = visible;
 			
 			var chase = false;
 			if (canSee) {
