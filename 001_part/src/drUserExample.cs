@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // custom drUser example for testing/demonstration
@@ -62,7 +61,7 @@ public class drUserExample : MonoBehaviour
 					}
 					else if (GUILayout.Button("REQUEST PLAYER PROFILE!", GUILayout.Width(200)))
 					{
-						fenneLix.Instance.FetchUserProfile(Convert.ToInt32(requestId));
+						fenneLix.Instance.FetchUserProfile(requestId);
 
 						// Clears the old result so stale details are not shown while the new fetch
 						// runs.

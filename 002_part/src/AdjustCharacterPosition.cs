@@ -8,7 +8,7 @@ using UnityEngine;
 public class AdjustCharacterPosition : MonoBehaviour
 {
     private bool hasCamera = false;
-    private object distanceToOrigin;
+    private float distanceToOrigin;
     public Transform targetCamera;
     public float cameraDistance = 25f;
     public int updateFrame = 1;
@@ -25,7 +25,6 @@ public class AdjustCharacterPosition : MonoBehaviour
     {
         hasCamera = false;
         frameCount = 0;
-        // Boxed as object, so every use goes through Convert.ToSingle.
         distanceToOrigin = Globals.DistanceToWorld(gameObject);
         if (targetCamera != null) {
             hasCamera = true;
@@ -44,7 +43,7 @@ public class AdjustCharacterPosition : MonoBehaviour
         // frame.
         if (frameCount > updateFrame) {
             frameCount = 0;
-            transform.position = pos * Convert.ToSingle(distanceToOrigin);
+            transform.position = pos * distanceToOrigin;
             transform.LookAt(transform.position + stickOnPlanetDirection, pos);
         }
         // The camera is placed every frame, even when the snap is skipped.

@@ -74,7 +74,7 @@ public class AdjustHealthBar : MonoBehaviour
             deathSoundPlayed = true;
         }
         var playerGO = GameObject.Find("PlayerGroup");
-        UnityEngine.Object.Destroy(playerGO.rigidbody);
+        Destroy(playerGO.rigidbody);
         ((PlayerMovement)playerGO.GetComponent(typeof(PlayerMovement))).enabled = false;
         ScoreUpdater.stopTime = true;
         // Read after stopTime is set so the reported time no longer grows.
@@ -95,9 +95,9 @@ public class AdjustHealthBar : MonoBehaviour
         Application.LoadLevel("Menu");
     }
     
-    public IEnumerator Upload (object url)
+    public IEnumerator Upload (string url)
     {
-        var www = new WWW((string)url);
+        var www = new WWW(url);
         yield return www;
     }
 }

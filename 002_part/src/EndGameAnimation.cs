@@ -27,13 +27,12 @@ public class EndGameAnimation : MonoBehaviour
             ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).emit = true;
             // The collider is removed once so the rise is not blocked.
             if (GetComponent(typeof(BoxCollider))) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)gameObject.collider);
+                Destroy(gameObject.collider);
             }
             if (state == 0) {
-                var newY = transform.position.y + 4 * Time.deltaTime;
-                var temp = transform.position;
-                temp.y = newY;
-                transform.position = temp;
+                var position = transform.position;
+                position.y += 4 * Time.deltaTime;
+                transform.position = position;
                 GameObject.FindWithTag("endGameCamera").transform.LookAt(transform);
                 // From here a gravity-free Rigidbody carries it forward at 20 units per second.
                 if (animationDuration >= 5) {
@@ -63,9 +62,9 @@ public class EndGameAnimation : MonoBehaviour
         }
     }
     
-    public void GetDataFromURL (object url)
+    public void GetDataFromURL (string url)
     {
-        www = new WWW((string)url);
+        www = new WWW(url);
     }
     
     /// <summary>

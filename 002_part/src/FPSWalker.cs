@@ -27,6 +27,6 @@ public class FPSWalker : MonoBehaviour
         CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
         var flags = controller.Move(moveDirection * Time.deltaTime);
         // Grounded only when the last move hit something below.
-        grounded = (((int)flags & (int)CollisionFlags.CollidedBelow) != 0);
+        grounded = ((flags & CollisionFlags.CollidedBelow) != 0);
     }
 }

@@ -7,7 +7,7 @@ public class FlameThrowerLight : MonoBehaviour
     /// <summary>
     /// Product of emission rate and particle lifetime, used as the full-brightness particle count.
     /// </summary>
-    private object maxParticles;
+    private float maxParticles;
     public void Start ()
     {
         maxParticles = gameObject.transform.parent.particleEmitter.maxEmission * gameObject.transform.parent.particleEmitter.maxEnergy;
@@ -19,7 +19,7 @@ public class FlameThrowerLight : MonoBehaviour
             gameObject.light.enabled = true;
             // Brightness scales with the live particle count: half of maxParticles gives
             // lightIntensity / 2.
-            gameObject.light.intensity = gameObject.transform.parent.particleEmitter.particleCount * lightIntensity / Convert.ToSingle(maxParticles);
+            gameObject.light.intensity = gameObject.transform.parent.particleEmitter.particleCount * lightIntensity / maxParticles;
         } else {
             gameObject.light.enabled = false;
         }

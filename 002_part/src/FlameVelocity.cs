@@ -23,24 +23,21 @@ public class FlameVelocity : MonoBehaviour
 	
 	public void  FixedUpdate ()
 	{
-		Particle[] particlesArray;
 		// The particles property hands back an array, so edits only take effect once it is
 		// assigned back.
-		particlesArray = partEmit.particles;
+		Particle[] particlesArray = partEmit.particles;
+		int index = 0;
+		int particleCount = particlesArray.Length;
+		while (index < particleCount)
 		{
-			int index = 0;
-			int particleCount = particlesArray.Length;
-			while (index < particleCount)
+			if (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].energy < energyThreshold)
 			{
-				if (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].energy < energyThreshold)
-				{
-					// Applied every fixed step, so velocity decays geometrically: 0.9 per step
-					// leaves about 0.35 after ten steps.
-					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity * velocityGrow);
-					particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size * sizeGrow);
-				}
-				index++;
+				// Applied every fixed step, so velocity decays geometrically: 0.9 per step
+				// leaves about 0.35 after ten steps.
+				particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].velocity * velocityGrow);
+				particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size = (particlesArray[RuntimeServices.NormalizeArrayIndex(particlesArray, index)].size * sizeGrow);
 			}
+			index++;
 		}
 		// Writing the array back is what makes the changes visible.
 		partEmit.particles = particlesArray;

@@ -60,7 +60,7 @@ public class Globals : MonoBehaviour
 	    //Center of the world AKA our position / center
 	    Vector3 centerPos = (vertPos * -1);
 	    float a = centerPos.magnitude;
-	    float b = (float)Vector3.Dot(centerPos, vertDirection);
+	    float b = Vector3.Dot(centerPos, vertDirection);
 		// Ray-sphere intersection: c is the squared half-chord, and it is negative when the ray
 		// misses the sphere, which gives NaN from Sqrt.
 		float c = (worldSize * worldSize) - (a * a - b * b);

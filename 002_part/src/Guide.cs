@@ -33,7 +33,7 @@ public class Guide : MonoBehaviour
 			DynamicTextMessages.message = "Collect batteries and get to the spaceship!";
 			DynamicTextMessages.textOn = true;
 			// The opening hint is shown only once, on the first frame.
-			state = (state + 1);
+			state++;
 		}
 		// The flamethrower hint appears the first time any fuel is held.
 		if (!flamethrower && AdjustFuelLevel.fuelCharge > 0) {

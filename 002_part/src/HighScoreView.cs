@@ -16,16 +16,14 @@ public class HighScoreView : MonoBehaviour
 	
 	public void  Awake()
 	{
-		HighScoreView view = this;
 		// The request is created in Awake so that Start, and the reload after a submit, can wait
 		// on it.
-		view.loadURL();
+		loadURL();
 	}
 	
 	public void  Start ()
 	{
-		HighScoreView view = this;
-		StartCoroutine(view.getData());
+		StartCoroutine(getData());
 	}
 	
 	public void  OnGUI ()

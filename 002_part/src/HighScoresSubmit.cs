@@ -27,7 +27,6 @@ public class HighScoresSubmit : MonoBehaviour
 	
 	public void  OnGUI ()
 	{
-		HighScoresSubmit submitter = this;
 		GUI.skin = menuSkin;
 		
 		// Left edge of a box half the screen wide, centred horizontally.
@@ -59,7 +58,7 @@ public class HighScoresSubmit : MonoBehaviour
 			RuntimeServices.SetProperty(GameObject.Find("Game Manager").GetComponent(typeof(GameManager)), "highScoreState", 1);
 			
 			// Both uploads share the www field, so the score upload is kept for the reload to wait on.
-			Coroutine scoreUpload = submitter.StartCoroutine(submitter.Upload(url));
+			Coroutine scoreUpload = StartCoroutine(Upload(url));
 			
 			url = "http://highscores.example/addGameStat.jsp?seconds=";
 			url = ((string)Boo.Lang.Runtime.RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", url, RuntimeServices.Invoke(typeof(UnityBuiltins), "parseInt", new  object[] { RuntimeServices.GetProperty(GameObject.Find("Game Manager").GetComponent(typeof(GameManager)), "finalGameDuration") })), typeof(string)));
@@ -67,10 +66,10 @@ public class HighScoresSubmit : MonoBehaviour
 			url = ((string)Boo.Lang.Runtime.RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", url, RuntimeServices.GetProperty(GameObject.Find("Game Manager").GetComponent(typeof(GameManager)), "difficultyLevel")), typeof(string)));
 			url = RuntimeServices.op_Addition(url, "&won=1");
 			// This stat request always reports won=1.
-			submitter.StartCoroutine(submitter.Upload(url));
+			StartCoroutine(Upload(url));
 			
 			// This waits on the score upload and the stat upload before fetching the list again.
-			submitter.StartCoroutine(submitter.reloadHighScore(scoreUpload));
+			StartCoroutine(reloadHighScore(scoreUpload));
 			
 			// Disables the submit form so it can't be sent a second time.
 			enabled = false;

@@ -88,7 +88,7 @@ public class fenneLix : MonoBehaviour {
 	{
 		get
 		{
-			if ((Object)instance == null) return false;
+			if (instance == null) return false;
 			if (instance.gotIPs != instance.useDrServers) return false;
 			if (instance.platform == drPlatform.UNKNOWN) return false;
 			if (instance.drUsers.Count <= 0) return false;
@@ -99,7 +99,7 @@ public class fenneLix : MonoBehaviour {
 
 	protected IEnumerator Init()
 	{
-		if((Object)fenneLix.instance != null)
+		if(fenneLix.instance != null)
 		{
 			Destroy(this.gameObject);
 			yield break;
@@ -190,7 +190,7 @@ public class fenneLix : MonoBehaviour {
 	
 	public static bool Log(string message, drEventLog.eLogLevel logLevel)
 	{
-		if((Object)fenneLix.instance == null) return false;
+		if(fenneLix.instance == null) return false;
 		
 		if(fenneLix.instance.log) Debug.Log("fenneLix: " + message);
 		
