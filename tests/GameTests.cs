@@ -1,4 +1,4 @@
-// Game play jobs G7-G13, run on the example's MainScene (Game Manager made as the Menu scene makes it, Easy level).
+// The game play, run on the example's MainScene (Game Manager made as the Menu scene makes it, Easy level).
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -37,7 +37,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G7_MovesOnTheSphereCameraFollowsPauseMuteWalkerCurlSpin()
+	public void MovesOnTheSphereCameraFollowsPauseMuteWalkerCurlSpin()
 	{
 		Play();
 		Transform p = P.transform, cam = Go("Main Camera").transform, walker = Go("First Person Controller").transform, pack = Go("HealthPack").transform;
@@ -80,7 +80,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G8_PickupsHealFuelCountBatteriesAndShipTellsWhatIsMissing()
+	public void PickupsHealFuelCountBatteriesAndShipTellsWhatIsMissing()
 	{
 		Play();
 		AdjustHealthBar.healthPoints = 40;
@@ -99,7 +99,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G9_SpaceFiresDrainsFuelStepsGaugeFlamesAgeAndLightFollows()
+	public void SpaceFiresDrainsFuelStepsGaugeFlamesAgeAndLightFollows()
 	{
 		Play();
 		Host.Send(P, "OnTriggerEnter", Go("FlameThrowerPickup"));
@@ -119,7 +119,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G10_ZombiesSpawnChaseHurtOncePerSecondBurnAndDie()
+	public void ZombiesSpawnChaseHurtOncePerSecondBurnAndDie()
 	{
 		Play();
 		Host.Frames(60);
@@ -150,7 +150,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G11_ClockMessagesHintsHealthBandsPitchAndLabels()
+	public void ClockMessagesHintsHealthBandsPitchAndLabels()
 	{
 		Play();
 		Assert.Contains("GUIText TextMessagesGUI: Collect batteries and get to the spaceship!", Host.Texts());
@@ -178,7 +178,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G12_LastBiteEndsTheGamePostsTheLossAndMenuGetsTheList()
+	public void LastBiteEndsTheGamePostsTheLossAndMenuGetsTheList()
 	{
 		Services.Start();
 		int[] before = Stats();
@@ -209,7 +209,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void G13_AllBatteriesTakeTheShipOffAndMenuGetsTheNameEntry()
+	public void AllBatteriesTakeTheShipOffAndMenuGetsTheNameEntry()
 	{
 		Services.Start();
 		Play();

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-// The game's menu jobs G1-G6, run on the example's game (Menu loaded) with the web-services stand-in.
+// The game's menu, run on the example's game (Menu loaded) with the web-services stand-in.
 public class MenuTests
 {
 	// The example's game with the state a finished game leaves (0 none, 1 list, 2 name entry).
@@ -37,7 +37,7 @@ public class MenuTests
 	[InlineData(0, "Quit", "Button: Play Game")]
 	[InlineData(1, "", "Label: HighScores")]
 	[InlineData(2, "", "Label: Enter Name")]
-	public void G1MenuOpensEachPanel(int state, string button, string shown)
+	public void MenuOpensEachPanel(int state, string button, string shown)
 	{
 		Game(state);
 		Assert.Equal(state == 0, Shows("Button: Play Game"));
@@ -51,7 +51,7 @@ public class MenuTests
 	[InlineData("Easy", 0)]
 	[InlineData("Medium", 1)]
 	[InlineData("Hard", 2)]
-	public void G2DifficultySetsTheLevelAndLoadsMainScene(string button, int level)
+	public void DifficultySetsTheLevelAndLoadsMainScene(string button, int level)
 	{
 		Game();
 		GameManager.difficultyLevel = -1;
@@ -62,7 +62,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void G3BackHidesThePanelsAndShowsTheMenu()
+	public void BackHidesThePanelsAndShowsTheMenu()
 	{
 		Game(1);
 		Click("Back");
@@ -77,7 +77,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void G4ListShownUnescapedOrTheConnectionError()
+	public void ListShownUnescapedOrTheConnectionError()
 	{
 		Services.Start();
 		IWebProxy proxy = WebRequest.DefaultWebProxy;
@@ -104,7 +104,7 @@ public class MenuTests
 	[Theory]
 	[InlineData("Zed Z", "Zed Z", 11)]
 	[InlineData("", "Guest", 12)]
-	public void G5SubmitSendsScoreAndStatThenReloadsTheList(string typed, string sent, int level)
+	public void SubmitSendsScoreAndStatThenReloadsTheList(string typed, string sent, int level)
 	{
 		GameManager.finalGameDuration = 75;
 		GameManager.difficultyLevel = level;
@@ -117,7 +117,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void G6MusicButtonKeepsTheChoiceAndFullScreenToggles()
+	public void MusicButtonKeepsTheChoiceAndFullScreenToggles()
 	{
 		Game();
 		AudioSource music = GameObject.Find("Main Camera").audio;

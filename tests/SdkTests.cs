@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The SDK jobs S1-S10 (JOBS.md) run through the example's sdk scene, one started SDK shared.
+// The SDK, run through the example's sdk scene, one started SDK shared.
 public class SdkTests
 {
 	static bool Logged(string text) { return Host.LogLines().Exists(l => l.Contains(text)); }
@@ -29,7 +29,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S1_StartsToReadyAndKeepsOneInstance()
+	public void StartsToReadyAndKeepsOneInstance()
 	{
 		fenneLix sdk = Services.Sdk();
 		Assert.Equal("alice", sdk.GetLocalUserProfile().Name);
@@ -73,7 +73,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S2_BackQuoteTogglesTheConsoleAndClearEmptiesIt()
+	public void BackQuoteTogglesTheConsoleAndClearEmptiesIt()
 	{
 		Idle();
 		Assert.True(fenneLix.Log("s2 line"));
@@ -97,7 +97,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S3_HandlerGetsEachLogLineUntilRemoved()
+	public void HandlerGetsEachLogLineUntilRemoved()
 	{
 		Idle();
 		Handler h = new Handler();
@@ -118,7 +118,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S4_LeaderboardScreenPostsUpdatesAndHides()
+	public void LeaderboardScreenPostsUpdatesAndHides()
 	{
 		Idle();
 		Host.Click("Show Leaderboard");
@@ -144,7 +144,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S4_LeaderboardRefusedForUnknownKeyLogsErrorAndNoScores()
+	public void LeaderboardRefusedForUnknownKeyLogsErrorAndNoScores()
 	{
 		fenneLix sdk = Idle();
 		try
@@ -164,7 +164,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S5_PrefsScreenSetsDeletesSavesAndLoads()
+	public void PrefsScreenSetsDeletesSavesAndLoads()
 	{
 		Idle();
 		drPlayerPrefs.DeleteAll();
@@ -188,7 +188,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S5_TypedPrefsComeBackAfterSaveAndLoad()
+	public void TypedPrefsComeBackAfterSaveAndLoad()
 	{
 		Idle();
 		drPlayerPrefs.DeleteAll();
@@ -227,7 +227,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S6_ProfilesShownFetchedQueuedAndUnknownEnds()
+	public void ProfilesShownFetchedQueuedAndUnknownEnds()
 	{
 		fenneLix sdk = Idle();
 		Assert.True(Shows("Label: ID: 1") && Shows("Label: Username: alice") && Shows("Label: Email: alice@example.com") && Shows("Label: Reg Date: 2012-03-14"));
@@ -251,25 +251,25 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S7_LevelLoadAutoSavesPrefs()
+	public void LevelLoadAutoSavesPrefs()
 	{
 		fenneLix sdk = Idle();
 		try
 		{
 			sdk.autoSavePlayerPrefs = true;
 			drPlayerPrefs.SetString("s7", "x");
-			Host.AddScene("S7", () => { });
-			Application.LoadLevel("S7");
+			Host.AddScene("NextLevel", () => { });
+			Application.LoadLevel("NextLevel");
 			Host.Frame();
 			Assert.Same(sdk, fenneLix.Instance);
-			Assert.True(Logged("fenneLix.OnLevelWasLoaded() S7 autosaving..."));
+			Assert.True(Logged("fenneLix.OnLevelWasLoaded() NextLevel autosaving..."));
 			WaitPrefs("Player Profile Saved!");
 		}
 		finally { sdk.autoSavePlayerPrefs = false; }
 	}
 
 	[Fact]
-	public void S8_DrTimeGivesRealTimeBetweenFrames()
+	public void DrTimeGivesRealTimeBetweenFrames()
 	{
 		Idle();
 		Thread.Sleep(100);
@@ -278,7 +278,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S9_MasterServerFailureLogsAddressAndError()
+	public void MasterServerFailureLogsAddressAndError()
 	{
 		fenneLix sdk = Idle();
 		Host.Send(sdk.gameObject, "OnFailedToConnectToMasterServer", NetworkConnectionError.ConnectionFailed);
@@ -286,7 +286,7 @@ public class SdkTests
 	}
 
 	[Fact]
-	public void S10_LoginFormShowsUnderXAndLogsLoad()
+	public void LoginFormShowsUnderXAndLogsLoad()
 	{
 		Idle();
 		using (LoginForm form = new LoginForm())
