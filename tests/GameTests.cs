@@ -1,6 +1,7 @@
 // The game play, run on the example's MainScene (Game Manager made as the Menu scene makes it, Easy level).
 using System;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -30,9 +31,8 @@ public class GameTests
 	// Games played and won on Easy, from the score server's tables.
 	static int[] Stats()
 	{
-		WWW w = new WWW("http://scores.example/index.jsp");
-		while (!w.isDone) Thread.Sleep(10);
-		Match m = Regex.Match(Uri.UnescapeDataString(w.data.Replace('+', ' ')), @"played: (\d+), won: (\d+)");
+		string data = new WebClient().DownloadString("http://scores.example/index.jsp");
+		Match m = Regex.Match(Uri.UnescapeDataString(data.Replace('+', ' ')), @"played: (\d+), won: (\d+)");
 		return new[] { int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value) };
 	}
 

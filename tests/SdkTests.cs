@@ -16,7 +16,7 @@ public class SdkTests
 	{
 		fenneLix sdk = Services.Sdk();
 		Board(sdk).showLeaderboard = false;
-		Assert.True(Services.Until(() => drPlayerPrefs.Instance.Status == drPlayerPrefs.ePlayerPrefsStatus.Done));
+		Assert.True(Services.Until(() => drPlayerPrefs.Instance.Status == drPlayerPrefs.ePlayerPrefsStatus.Done && drLeaderboard.Instance.Columns["val1Name"] != null));
 		Host.Frame();
 		Host.ClearLog();
 		return sdk;

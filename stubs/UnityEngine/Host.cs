@@ -26,7 +26,7 @@ namespace UnityEngine
 		static List<Action> sceneBuilders = new List<Action>();
 		static bool building;
 		static List<Component> awakeLater = new List<Component>();
-		static int frame;
+		internal static int frame;
 		static List<KeyValuePair<int, Action>> scheduled = new List<KeyValuePair<int, Action>>();
 		static List<string> clicks = new List<string>(), frameClicks = new List<string>();
 		static Dictionary<int, string> typed = new Dictionary<int, string>(), frameTyped = new Dictionary<int, string>();

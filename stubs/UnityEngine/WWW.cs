@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine (not Unity's code): WWW runs one real HTTP request on a background thread
+// Stand-in for the Unity engine (not Unity's code): WWW runs one real HTTP request asynchronously
 // (GET, or POST of a WWWForm as application/x-www-form-urlencoded) through HttpWebRequest, so the default
 // proxy (http_proxy under Mono) applies; user:password@ in the URL goes out as Basic credentials.
 using System;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -15,6 +14,7 @@ namespace UnityEngine
 		string body;
 		string failure;
 		volatile bool done; // written last, so data and error are complete once it reads true
+		readonly int sentInFrame = Host.frame;
 
 		public WWW(string url) : this(url, null)
 		{
@@ -23,10 +23,19 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			address = url;
-			new Thread(() => Run(form)) { IsBackground = true }.Start();
+			try
+			{
+				Send(form);
+			}
+			catch (Exception e)
+			{
+				failure = e.Message;
+				done = true;
+			}
 		}
 
-		public bool isDone { get { return done; } }
+		// As in the engine, a request is never done in the frame that sent it.
+		public bool isDone { get { return done && Host.frame > sentInFrame; } }
 
 		// null on a 2xx answer, else "NNN Reason" or the failure message.
 		public string error { get { return failure; } }
@@ -36,27 +45,48 @@ namespace UnityEngine
 
 		public string url { get { return address; } }
 
-		void Run(WWWForm form)
+		// Asynchronous calls only: Mono's blocking GetResponse waits on its thread pool, which grows slowly,
+		// so a few requests at once would stall for seconds.
+		void Send(WWWForm form)
 		{
+			Uri uri = new Uri(address);
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri.GetComponents(UriComponents.HttpRequestUrl, UriFormat.UriEscaped));
+			if (uri.UserInfo.Length > 0)
+				request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Uri.UnescapeDataString(uri.UserInfo)));
+			if (form == null)
+			{
+				request.BeginGetResponse(Answered, request);
+				return;
+			}
+			byte[] content = Encoding.UTF8.GetBytes(form.Encoded);
+			request.Method = "POST";
+			request.ContentType = "application/x-www-form-urlencoded";
+			request.ContentLength = content.Length;
+			request.BeginGetRequestStream(result =>
+			{
+				try
+				{
+					using (Stream stream = request.EndGetRequestStream(result))
+						stream.Write(content, 0, content.Length);
+					request.BeginGetResponse(Answered, request);
+				}
+				catch (Exception e)
+				{
+					failure = e.Message;
+					done = true;
+				}
+			}, null);
+		}
+
+		void Answered(IAsyncResult result)
+		{
+			HttpWebRequest request = (HttpWebRequest)result.AsyncState;
 			try
 			{
-				Uri uri = new Uri(address);
-				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri.GetComponents(UriComponents.HttpRequestUrl, UriFormat.UriEscaped));
-				if (uri.UserInfo.Length > 0)
-					request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Uri.UnescapeDataString(uri.UserInfo)));
-				if (form != null)
-				{
-					byte[] content = Encoding.UTF8.GetBytes(form.Encoded);
-					request.Method = "POST";
-					request.ContentType = "application/x-www-form-urlencoded";
-					request.ContentLength = content.Length;
-					using (Stream stream = request.GetRequestStream())
-						stream.Write(content, 0, content.Length);
-				}
 				HttpWebResponse response;
 				try
 				{
-					response = (HttpWebResponse)request.GetResponse();
+					response = (HttpWebResponse)request.EndGetResponse(result);
 				}
 				catch (WebException e)
 				{
