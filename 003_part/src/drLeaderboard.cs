@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Threading;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using UnityEngine;
