@@ -8,7 +8,7 @@ public class StartTests
 	{
 		Host.Reset();
 		Host.Build(() => Scenes.Sdk("k", "u", "p"));
-		Host.Frames(3);
+		Host.Frame();
 		Assert.Contains("Label: fenneLix Initializing...", Host.ScreenLines);
 	}
 }
