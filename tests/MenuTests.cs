@@ -89,7 +89,6 @@ public class MenuTests
 		{
 			Game();
 			Click("HighScores");
-			// A refused connection through the proxy can take Mono seconds to report.
 			Assert.True(Services.Until(() => Shows("Label: Internet connection error 666"), 2000));
 		}
 		finally
